@@ -1,0 +1,29 @@
+namespace AnimationOrTween
+{
+    /// <summary>
+    /// The sign gives the play direction, and 0 toggles it.
+    /// </summary>
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
+    }
+
+    /// <summary>
+    /// Values mirror Direction: -1 disables after Reverse and 1 disables after Forward.
+    /// </summary>
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable = 0,
+        DisableAfterForward = 1,
+    }
+
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay = 1,
+        IgnoreDisabledState = 2,
+    }
+}
