@@ -45,7 +45,7 @@ public class InterstitialAdController : Singleton<InterstitialAdController>
         bool showInterAd = Singleton<InterstitialAdController>.Instance.ShowNewGameInterstitialAd();
         if (showInterAd)
         {
-            Singleton<AdSdk>.Instance.showInterstitialOverBefore();
+            Singleton<ZJAndroid>.Instance.showInterstitialBefore();
         }
         
         // The before call runs, then the delay passes, then the after and over calls. The counter
@@ -55,13 +55,13 @@ public class InterstitialAdController : Singleton<InterstitialAdController>
         // after ad
         if (showInterAd)
         {
-            Singleton<AdSdk>.Instance.showInterstitialOverAfter();
+            Singleton<ZJAndroid>.Instance.showInterstitialAfter();
         }
 
         // show interstitialAd
         if (showInterAd)
         {
-            Singleton<AdSdk>.Instance.showInterstitialOverOver();
+            Singleton<ZJAndroid>.Instance.showInterstitialOverOver();
         }
         Singleton<InterstitialAdController>.Instance.IncresePopTimes();
 

@@ -115,7 +115,7 @@ public class UIBottom : UIBase
 			uiGameBtn.transform.localPosition = leftContainer[2];
 			uiHintBtn.transform.localPosition = leftContainer[1];
 			uiUndoBtn.transform.localPosition = leftContainer[0];
-			if (Orientation.CurrentOrientation() == Orientation.WEB_Orientation.PROTRAIT)
+			if (Orientation.CurrentOrientation() == Orientation.portrait)
 			{
 				uiDevAdGo.transform.localPosition = rightContainer[2];
 			}
@@ -127,7 +127,7 @@ public class UIBottom : UIBase
 			uiGameBtn.transform.localPosition = rightContainer[2];
 			uiHintBtn.transform.localPosition = rightContainer[1];
 			uiUndoBtn.transform.localPosition = rightContainer[0];
-			if (Orientation.CurrentOrientation() == Orientation.WEB_Orientation.PROTRAIT)
+			if (Orientation.CurrentOrientation() == Orientation.portrait)
 			{
 				uiDevAdGo.transform.localPosition = leftContainer[2];
 			}
@@ -323,7 +323,7 @@ public class UIBottom : UIBase
 		Singleton<InterstitialAdController>.Instance.ShowAd(1);
 		// The daily challenge needs NTP time. Without it, a localized no-network message is shown
 		// and a new sync is started, so a later click can succeed.
-		if(Singleton<NtpClient>.Instance.running == NtpClient.query_status.success){
+		if(Singleton<NtpClient>.Instance.running == 0){
 			Debug.Log(Singleton<NtpClient>.Instance.now.ToString());
 			ShowDialog(uiDaily);	
 		}else{
@@ -416,21 +416,21 @@ public class UIBottom : UIBase
 	public void ShowSelfAdDialog(SelfAdIconData iconData)
 	{
 		SelfAdUnit ad = null;
-		// Portrait passes false and every other orientation passes true.
-		if(Orientation.CurrentOrientation() == Orientation.WEB_Orientation.PROTRAIT) {
-			ad = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, false);
+		// Portrait asks for the portrait pictures and every other orientation for the landscape ones.
+		if(Orientation.CurrentOrientation() == Orientation.portrait) {
+			ad = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, true);
 			
 		} else {
-			ad = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, true);
+			ad = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, false);
 		}
 		
 		if(ad != null) {
 			// The banner is hidden while the self ad is up. On close it comes back only if
 			// BannerController.ShowBanner() returns true.
-			Singleton<AdSdk>.Instance.hideBanner();
+			Singleton<ZJAndroid>.Instance.hideBanner();
 			uiSelfAd.Show(delegate() {
 				if(Singleton<BannerController>.Instance.ShowBanner()) {
-					Singleton<AdSdk>.Instance.showBanner();
+					Singleton<ZJAndroid>.Instance.showBanner();
 				}
 			});
 			uiSelfAd.SetAd(ad);

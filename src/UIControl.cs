@@ -75,7 +75,7 @@ public class UIControl : MonoBehaviour
         // Reads the actual screen orientation rather than currentOrientation, so it follows
         // whatever Screen.orientation was last set to.
         int Orient = Orientation.ScreentOrientationToMyOrientation(Screen.orientation);
-        if (Orient == (int)Orientation.ORIENTATION.PORTRAIT)
+        if (Orient == Orientation.portrait)
         {
             GameControl.gameControl.ChangePortraitLayout();
         }
@@ -168,12 +168,12 @@ public class UIControl : MonoBehaviour
     /// </summary>
     void ChangeUILayout(int myOrientation)
     {
-        if (myOrientation == (int)Orientation.ORIENTATION.LANDSCAPE)
+        if (myOrientation == Orientation.landscape)
         {
             ChangeLandscapeLayout();
             return;
         }
-        if (myOrientation == (int)Orientation.ORIENTATION.PORTRAIT)
+        if (myOrientation == Orientation.portrait)
         {
             ChangePortraitLayout();
             return;
@@ -185,11 +185,11 @@ public class UIControl : MonoBehaviour
         Debug.Log("ChangeOrientation to myOrientation = " + myOrientation);
         switch (myOrientation)
         {
-            case (int)Orientation.ORIENTATION.LANDSCAPE:
+            case Orientation.landscape:
                 Screen.orientation = ScreenOrientation.LandscapeRight;
                 ChangeLandscapeLayout();
                 break;
-            case (int)Orientation.ORIENTATION.PORTRAIT:
+            case Orientation.portrait:
                 Screen.orientation = ScreenOrientation.Portrait;
                 ChangePortraitLayout();
                 break;
@@ -213,7 +213,7 @@ public class UIControl : MonoBehaviour
         int prefOrient = GameSetting.Instance.orientation;
         ScreenOrientation newOrient = Orientation.DeviceOrientationToScreenOrientation(deviceOrient);
 
-        if (prefOrient == (int)Orientation.ORIENTATION.AUTO)
+        if (prefOrient == Orientation.auto)
         {
             if (newOrient != Screen.orientation)
             {

@@ -250,11 +250,11 @@ public class UIGameWin : MonoBehaviour {
         GameControl.gameControl.ShowCards(false);
         GameControl.gameControl.ShowDailyBottomTip();
 
-        if(Singleton<AdSdk>.Instance.socialSignedIn() == 1) {
-            Singleton<AdSdk>.Instance.submitScore(Singleton<AdSdk>.Instance.scoreLeaderBoard, score);
-            Singleton<AdSdk>.Instance.submitScore(Singleton<AdSdk>.Instance.movesLeaderBoard, moves);
+        if(Singleton<ZJAndroid>.Instance.isSigned() == 1) {
+            Singleton<ZJAndroid>.Instance.submitScore(Singleton<ZJAndroid>.Instance.scoreLeaderBoard, score);
+            Singleton<ZJAndroid>.Instance.submitScore(Singleton<ZJAndroid>.Instance.movesLeaderBoard, moves);
             // Time is sent in milliseconds, e.g. 95 seconds becomes 95000.
-            Singleton<AdSdk>.Instance.submitScore(Singleton<AdSdk>.Instance.timeLeaderBoard, timeElapse * 1000);
+            Singleton<ZJAndroid>.Instance.submitScore(Singleton<ZJAndroid>.Instance.timeLeaderBoard, timeElapse * 1000);
         }
     }
 

@@ -23,7 +23,7 @@ public class UmengParams : Singleton<UmengParams> {
 
     public void UpdateData()
     {
-        string output = JalbeRioAndroid.Instance.callUmeng("notification_ctrl");
+        string output = ZJAndroid.Instance.callUmeng("notification_ctrl");
         var dic = Utils.ParseUmengParam(output);
         if (dic.ContainsKey("wake_type"))
         {
@@ -36,7 +36,7 @@ public class UmengParams : Singleton<UmengParams> {
             app_invite = int.Parse(dic["app_invite"]);
         }
 
-        string output2 = JalbeRioAndroid.Instance.callUmeng("in_app_banner_ctrl");
+        string output2 = ZJAndroid.Instance.callUmeng("in_app_banner_ctrl");
         var dic2 = Utils.ParseUmengParam(output2);
         if (dic2.ContainsKey("show_type"))
         {

@@ -404,10 +404,8 @@ public class CardSlot : MonoBehaviour
 
 			Singleton<SoundManager>.Instance.PlaySound(dropCardSound);
             
-            // The move is added to history before the flip check, and move.flip is set on the same
-            // object after it has been stored.
+            // The flip is checked before the move is added to history, so that it is scored.
             Move move = Move.CreateMove(anchorIndex, target.anchorIndex, moveCtrl.cardList.Count, false, 0, false);
-            Singleton<MoveHistory>.Instance.Add(move);
 
             CardBase card1 = GetTopCard();
             if (card1 != null && !card1.flip)
@@ -415,6 +413,7 @@ public class CardSlot : MonoBehaviour
                 FlipTopCard(true);
                 move.flip = true;
             }
+            Singleton<MoveHistory>.Instance.Add(move);
             
 			moveCtrl.SetState(MoveCardCtrl.State.none);
 
