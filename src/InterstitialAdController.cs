@@ -61,7 +61,7 @@ public class InterstitialAdController : Singleton<InterstitialAdController>
         // show interstitialAd
         if (showInterAd)
         {
-            Singleton<ZJAndroid>.Instance.showInterstitialOverOver();
+            Singleton<ZJAndroid>.Instance.showInterstitialOver();
         }
         Singleton<InterstitialAdController>.Instance.IncresePopTimes();
 

@@ -6,6 +6,11 @@ using UnityEngine;
 public class ZJAndroid : Singleton<ZJAndroid> {
     AndroidJavaObject sdk;
 
+    // The ids of the three leaderboards that a won game's score, moves and time go to.
+    public string scoreLeaderBoard = "leaderboard_score";
+    public string movesLeaderBoard = "leaderboard_moves";
+    public string timeLeaderBoard = "leaderboard_time";
+
     void SafeCall(string method, params object[] args)
     {
         // The activity is looked up on first use and cached. If it is null, calls are skipped.
@@ -47,6 +52,11 @@ public class ZJAndroid : Singleton<ZJAndroid> {
 		SafeCall("showInterstitialAfter");
 	}
 
+	public void showInterstitialOver() //插屏广告
+	{
+		SafeCall("showInterstitialOver");
+	}
+
 	public void showBanner() //横幅广告
 	{
 		SafeCall("showBanner");
@@ -85,5 +95,10 @@ public class ZJAndroid : Singleton<ZJAndroid> {
 	public int isSigned() //是否已经登录
 	{
 		return SafeCall<int>("isSigned");
+	}
+
+	public string callUmeng(string key) //在线参数
+	{
+		return SafeCall<string>("callUmeng", key);
 	}
 }
