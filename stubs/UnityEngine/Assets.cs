@@ -1,0 +1,153 @@
+// Stand-in for UnityEngine's assets and media: WWW, Texture, Texture2D, TextAsset, Animation,
+// ParticleSystem, AudioSource and AudioClip.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    // Files (plain paths or file://) are read at once; http(s) loads in the background.
+    public sealed class WWW
+    {
+        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+
+        readonly Task download;
+        byte[] data;
+        string failure;
+
+        public string url { get; private set; }
+
+        public WWW(string url)
+        {
+            this.url = url;
+            if (url.StartsWith("http://") || url.StartsWith("https://"))
+            {
+                download = Fetch(url);
+                return;
+            }
+            string path = url.StartsWith("file://") ? url.Substring(7) : url;
+            if (path.StartsWith("//")) path = path.TrimStart('/').Insert(0, "/");
+            try
+            {
+                data = File.ReadAllBytes(path);
+            }
+            catch (Exception e)
+            {
+                failure = e.Message;
+            }
+        }
+
+        async Task Fetch(string url)
+        {
+            try
+            {
+                using (HttpResponseMessage response = await http.GetAsync(url))
+                {
+                    if (response.IsSuccessStatusCode) data = await response.Content.ReadAsByteArrayAsync();
+                    else failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+            }
+            catch (Exception e)
+            {
+                failure = e.Message;
+            }
+        }
+
+        public bool isDone { get { return download == null || download.IsCompleted; } }
+        public string error { get { return isDone ? failure : null; } }
+        public byte[] bytes { get { return isDone && data != null ? data : new byte[0]; } }
+        public int size { get { return bytes.Length; } }
+        public int bytesDownloaded { get { return bytes.Length; } }
+
+        public string text
+        {
+            get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); }
+        }
+
+        // A new texture of the downloaded bytes, named after the URL's file.
+        public Texture2D texture
+        {
+            get { return data == null || !isDone ? null : new Texture2D(data) { name = Path.GetFileName(url.Split('?')[0]) }; }
+        }
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    // Holds the encoded image; a PNG's size is read from its header.
+    public class Texture2D : Texture
+    {
+        internal readonly byte[] data;
+
+        internal Texture2D(byte[] data)
+        {
+            this.data = data;
+            if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+            }
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public byte[] bytes { get; private set; }
+        public string text { get { return Encoding.UTF8.GetString(bytes); } }
+
+        internal TextAsset(byte[] bytes) { this.bytes = bytes; }
+    }
+
+    // Clips are art, not here: it records what was last played.
+    public class Animation : Behaviour
+    {
+        public string lastPlayed { get; private set; }
+        public bool isPlaying { get; private set; }
+
+        public bool Play() { return Play(""); }
+
+        public bool Play(string clip)
+        {
+            lastPlayed = clip;
+            isPlaying = true;
+            return true;
+        }
+
+        // Without a timeline, rewinding a playing clip starts it again.
+        public void Rewind()
+        {
+            if (isPlaying) Play(lastPlayed);
+        }
+
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float startSize = 1f;
+    }
+
+    public class AudioClip : Object
+    {
+        // Sample data is not kept: nothing here plays sound, a clip is its name.
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (clip == null) Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+            else if (!enabled || !gameObject.activeInHierarchy) Debug.LogWarning("Can not play a disabled audio source");
+            else Engine.Out.WriteLine("[sound] " + clip.name);
+        }
+    }
+}
