@@ -91,6 +91,11 @@ public class ZJAndroid : Singleton<ZJAndroid> {
 	{
 		SafeCall("showRate");
 	}
+
+	public void sendInvitation(string title, string message) //邀请好友
+	{
+		SafeCall("sendInvitation", title, message);
+	}
 		
 	public int isSigned() //是否已经登录
 	{
