@@ -168,6 +168,8 @@ public static class Program
                 card = null;
             }
             if (n > 0) Engine.Frame();
+            // The game plays itself to the end: the frames run on until it has.
+            if (n == 1 && GameControl.gameControl.autoPlaying) n = 31;
         }
     }
 
