@@ -9,6 +9,8 @@ public class UILanguage : UIDialog
 {
     public UIGrid uiGrid;
     public UIButton uiDoneBtn;
+    // Told of each pick (the options relabel themselves).
+    public Callback onPick;
     List<UILanguageItem> items = new List<UILanguageItem>();
 
     void Awake()
@@ -43,5 +45,9 @@ public class UILanguage : UIDialog
         Localization.language = language;
         Singleton<GameSetting>.Instance.SetLanguage(language);
         Select(language);
+        if (onPick != null)
+        {
+            onPick();
+        }
     }
 }

@@ -39,8 +39,10 @@ public class UIOption : UIDialog
         EventDelegate.Add(uiCardBackBtn.onClick, delegate() { uiCardBack.Show(true); });
         EventDelegate.Add(uiCardFrontBtn.onClick, delegate() { uiCardFront.Show(true); });
         EventDelegate.Add(uiBackdropBtn.onClick, delegate() { uiBackdrop.Show(true); });
-        // The labels are read again in the chosen language once the panel closes.
-        EventDelegate.Add(uiLanguageBtn.onClick, delegate() { uiLanguage.Show(true, SetLabels); });
+        // The labels are read again in the chosen language at once; a turn may carry the panel
+        // to the other layout's options, without a close callback.
+        uiLanguage.onPick = SetLabels;
+        EventDelegate.Add(uiLanguageBtn.onClick, delegate() { uiLanguage.Show(true); });
 
         EventDelegate.Add(uiSoundBtn.onClick, delegate() { setting.sound = 1 - setting.sound; Apply(); });
         // The deck reads the draw mode when it deals, so it applies from the next game.
@@ -83,14 +85,26 @@ public class UIOption : UIDialog
     }
 
     /// <summary>
-    /// Cycles portrait, landscape, auto. Auto keeps the shape the screen has now.
+    /// Cycles portrait, landscape, auto. Auto follows the device as it is held now (the screen
+    /// stays as it is while the device lies flat).
     /// </summary>
     void OnOrientationBtn()
     {
         int orientation = (setting.orientation + 1) % 3;
         setting.SetOrientation(orientation);
         SetLabels();
-        UIControl.uiControl.ChangeOrientation(orientation == Orientation.auto ? Orientation.CurrentOrientation() : orientation);
+        if (orientation != Orientation.auto)
+        {
+            UIControl.uiControl.ChangeOrientation(orientation);
+            return;
+        }
+        ScreenOrientation held = Orientation.DeviceOrientationToScreenOrientation(UIControl.uiControl.deviceEvent.orientation);
+        if (held == ScreenOrientation.Unknown) return;
+        if (!Orientation.IsSameLayout(Screen.orientation, held))
+        {
+            UIControl.uiControl.ChangeOrientation(Orientation.ScreentOrientationToMyOrientation(held));
+        }
+        Screen.orientation = held;
     }
 
     void SetLabels()
@@ -126,6 +140,11 @@ public class UIOption : UIDialog
             if (panel.IsShowing())
             {
                 panel.OnEscapeKeyDown();
+                // As their Done buttons do, the card panels put the choice on every card.
+                if (panel == uiCardBack || panel == uiCardFront)
+                {
+                    GameControl.gameControl.ChangeCardBack();
+                }
                 return;
             }
         }
