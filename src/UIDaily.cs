@@ -37,16 +37,21 @@ public class UIDaily : UIDialog
         UIEventListener.Get(uiGetCrown.gameObject).onClick = delegate(GameObject go) { uiGetCrown.Show(false); };
     }
 
+    /// <summary>
+    /// Each opening starts at the month of NtpClient.now.
+    /// </summary>
     protected override void OnShow()
     {
-        DataDaily data = Singleton<DataDaily>.Instance;
-        if (data.showingYear == 0)
-        {
-            DateTime now = Singleton<NtpClient>.Instance.now;
-            data.showingYear = now.Year;
-            data.showingMonth = now.Month;
-        }
+        DateTime now = Singleton<NtpClient>.Instance.now;
+        SetMonth(now.Year, now.Month);
         uiGetCrown.Show(false);
+    }
+
+    void SetMonth(int year, int month)
+    {
+        DataDaily data = Singleton<DataDaily>.Instance;
+        data.showingYear = year;
+        data.showingMonth = month;
         ShowMonth();
     }
 
@@ -54,9 +59,7 @@ public class UIDaily : UIDialog
     {
         DataDaily data = Singleton<DataDaily>.Instance;
         DateTime month = new DateTime(data.showingYear, data.showingMonth, 1).AddMonths(delta);
-        data.showingYear = month.Year;
-        data.showingMonth = month.Month;
-        ShowMonth();
+        SetMonth(month.Year, month.Month);
     }
 
     /// <summary>
@@ -164,10 +167,8 @@ public class UIDaily : UIDialog
 
     public void ShowUIDailyWinCrownAni(DateTime dt, bool topScore, Callback cb)
     {
-        DataDaily data = Singleton<DataDaily>.Instance;
-        data.showingYear = dt.Year;
-        data.showingMonth = dt.Month;
         Show(true, cb);
+        SetMonth(dt.Year, dt.Month);
         foreach (UIDate date in dates)
         {
             if (date.Equal(dt))
