@@ -94,6 +94,10 @@ public class GameControl : MonoBehaviour
         }
         UIControl.uiControl.Init();
         GameSetting setting = Singleton<GameSetting>.Instance;
+        foreach (UIBottom bottom in UIControl.uiControl.uiBottom)
+        {
+            bottom.uiHintBtn.gameObject.SetActive(setting.hint == 1);
+        }
         if (!string.IsNullOrEmpty(setting.language))
         {
             Localization.language = setting.language;
@@ -154,6 +158,10 @@ public class GameControl : MonoBehaviour
         else if (uiMessageBox.gameObject.activeSelf)
         {
             uiMessageBox.Show(false, null, null);
+        }
+        else if (uiRateBox.IsShowing())
+        {
+            uiRateBox.OnEscapeKeyDown();
         }
         else if (!UIControl.uiControl.OnEscapeKeyDown())
         {
@@ -344,7 +352,7 @@ public class GameControl : MonoBehaviour
             return rule.GetCardSites().Exists((CardSite site) => { return site.Takes(card); })
                 || anchors.Exists((CardAnchor anchor) => { return anchor.CanDropCard(card); });
         });
-        if (stock.Count > 1 && playable)
+        if (playable)
         {
             ShowHintSprite(deck.GetPosition());
             StartCoroutine(HideHint());
@@ -492,11 +500,18 @@ public class GameControl : MonoBehaviour
             pos.x *= mirror;
             uiSlotParents[i].localPosition = pos;
         }
+        StartCoroutine(UpdateParticleScale());
+        SetLayout();
+    }
+
+    // The root takes its new scale in its next Update, so the particles follow a frame later.
+    IEnumerator UpdateParticleScale()
+    {
+        yield return null;
         foreach (ScaleParticles particles in UIControl.uiControl.uiRoot.GetComponentsInChildren<ScaleParticles>())
         {
             particles.UpdateScale();
         }
-        SetLayout();
     }
 
     public void SetLayout()
