@@ -11,7 +11,7 @@ public static class SelfAdServer
     // Returns the port. "GET /a/b?q HTTP/1.1" and "GET http://host/a/b?q HTTP/1.1" both serve folder/a/b.
     public static int Start(string folder)
     {
-        string root = Path.GetFullPath(folder);
+        string root = Path.TrimEndingDirectorySeparator(Path.GetFullPath(folder));
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         Thread thread = new Thread(() =>

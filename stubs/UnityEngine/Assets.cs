@@ -11,8 +11,6 @@ namespace UnityEngine
     // Files (plain paths or file://) are read at once; http(s) loads in the background.
     public sealed class WWW
     {
-        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
-
         readonly Task download;
         byte[] data;
         string failure;
@@ -43,6 +41,8 @@ namespace UnityEngine
         {
             try
             {
+                // A client per download, so that it takes the proxy set at that time.
+                using (HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) })
                 using (HttpResponseMessage response = await http.GetAsync(url))
                 {
                     if (response.IsSuccessStatusCode) data = await response.Content.ReadAsByteArrayAsync();
