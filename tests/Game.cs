@@ -57,4 +57,15 @@ static class Game
         GameControl.gameControl.StartNewGame();
         Engine.Run(2);
     }
+
+    // A deal won by 48 taps: each suit from K down to A on an anchor, the deck empty.
+    public static readonly string Easy = string.Join("|", new[] { 3, 1, 0, 2 }.Select(s => string.Join(" ", Enumerable.Range(1, 13).Reverse().Select(r => s + "-" + r)))) + "||||";
+
+    // Plays Easy to its end; returns what the last tap printed (the win among it).
+    public static string Win()
+    {
+        string output = null;
+        for (int i = 0; i < 48; i++) output = Do("tap " + (7 + i / 12));
+        return output;
+    }
 }

@@ -1,0 +1,154 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class AdTests
+{
+    static readonly WebProxy proxy = new WebProxy();
+    static readonly string served = Path.Combine(AppContext.BaseDirectory, "../../../../stubs/selfad");
+
+    // WWW's shared HttpClient takes DefaultProxy at its first request: set it before any test runs.
+    [ModuleInitializer]
+    internal static void SetProxy()
+    {
+        HttpClient.DefaultProxy = proxy;
+    }
+
+    static void StartWithSelfAd(string folder, string data = null, Action device = null)
+    {
+        proxy.Address = new Uri("http://127.0.0.1:" + SelfAdServer.Start(folder));
+        try
+        {
+            Game.Start(data, device);
+            WaitForIcon(0);
+        }
+        finally
+        {
+            proxy.Address = null;
+        }
+    }
+
+    static UIBottom Bottom(int i)
+    {
+        return UIControl.uiControl.uiBottom[i];
+    }
+
+    // Downloads finish in real time.
+    static void WaitForIcon(int bottom)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (Icon(bottom) == null && watch.ElapsedMilliseconds < 8000) Engine.Frame();
+        Assert.NotNull(Icon(bottom));
+    }
+
+    static string Icon(int bottom)
+    {
+        UIAdIconNewGame icon = Bottom(bottom).uiAdIconNewGame;
+        return icon.gameObject.activeSelf ? icon.uiTexture.mainTexture?.name : null;
+    }
+
+    static string Picture(int bottom)
+    {
+        return Bottom(bottom).uiSelfAd.uiTexture.mainTexture.name;
+    }
+
+    // Ads show only once the first game is over (firstPlay 0).
+    static void Start(string banner, bool played = true)
+    {
+        Game.Start(null, () => AndroidDevice.onlineParams["in_app_banner_ctrl"] = banner);
+        if (played) Singleton<GameSetting>.Instance.firstPlay = 0;
+    }
+
+    static string Ads(int popType)
+    {
+        Start("{pop_type=" + popType + "}");
+        return string.Concat(new[] { "uiGameBtn", "uiNewGameBtn", "uiGameBtn" }.Select(b => Game.Do("click " + b).Contains("[device] showInterstitialOver") ? "x" : "-"));
+    }
+
+    static string Banner(string command)
+    {
+        return string.Join(" ", Regex.Matches(Game.Do(command), @"\w+Banner").Select(m => m.Value));
+    }
+
+    [Fact]
+    public void PopTypeDecidesTheInterstitials()
+    {
+        Start("{pop_type=1}", false);
+        Assert.DoesNotContain("Interstitial", Game.Do("click uiGameBtn") + Game.Do("click uiNewGameBtn"));
+        Assert.Matches(@"showInterstitialBefore\n(.*\n)*\[device\] showInterstitialAfter\n\[device\] showInterstitialOver\n", Game.Do("click uiOptionBtn"));
+        Assert.Equal("---", Ads(0));
+        Assert.Equal("xxx", Ads(1));
+        Assert.Equal("x-x", Ads(2));
+        string random = Ads(3);
+        Assert.StartsWith("x", random);
+        Assert.DoesNotContain("--", random);
+    }
+
+    [Fact]
+    public void ShowTypeDecidesTheBanner()
+    {
+        string[] open = { "hideBanner", "showBanner", "showBanner hideBanner" };
+        for (int kind = 0; kind < 3; kind++)
+        {
+            Start("{show_type=" + kind + "}");
+            Assert.Equal(open[kind], Banner("click uiOptionBtn"));
+            Assert.Equal(kind == 2 ? "hideBanner" : "", Banner("click uiOption/uiCloseBtn"));
+        }
+    }
+
+    [Fact]
+    public void SelfAdIsFetchedCachedAndOffered()
+    {
+        StartWithSelfAd(served);
+        Assert.False(Bottom(0).uiDevAdGo.activeSelf);
+        Assert.Contains(Icon(0), new[] { "a.png", "b.png" });
+        Assert.Contains("[device] hideBanner", Game.Do("click uiAdIconNewGame"));
+        Assert.Matches(@"^(other|puzzle)_portrait", Picture(0));
+        Assert.Contains("&referrer=utm_source%3Dcom.example.solitaire%26utm_campaign%3D" + Picture(0), Game.Do("click uiSelfAd/uiTexture"));
+        Assert.Contains("[device] showBanner", Game.Do("click uiSelfAd/uiCloseBtn"));
+        Assert.False(Bottom(0).uiSelfAd.gameObject.activeSelf);
+        Game.Do("turn landscape");
+        WaitForIcon(1);
+        Game.Do("click uiAdIconNewGame");
+        Assert.Matches(@"^(other|puzzle)_landscape", Picture(1));
+
+        // The next start finds the pictures kept, on a server that has only the config.
+        string conf = Directory.CreateTempSubdirectory().FullName;
+        Directory.CreateDirectory(conf + "/remote_config/conf");
+        File.Copy(served + "/remote_config/conf/com.example.solitaire.conf", conf + "/remote_config/conf/com.example.solitaire.conf");
+        StartWithSelfAd(conf, Game.Data);
+        Game.Do("click uiAdIconNewGame");
+        Assert.NotNull(Bottom(0).uiSelfAd.uiTexture.mainTexture);
+    }
+
+    [Fact]
+    public void InstalledAppIsLeftOutOfTheSelfAd()
+    {
+        StartWithSelfAd(served, null, () => AndroidDevice.installedPackages.Add("com.example.other"));
+        Assert.Equal("a.png", Icon(0));
+        Game.Do("click uiAdIconNewGame");
+        Assert.Equal("puzzle_portrait.png", Picture(0));
+        Assert.Contains("[url] market://details?id=com.example.puzzle&", Game.Do("click uiSelfAd/uiTexture"));
+    }
+
+    [Fact]
+    public void DevAdIconIsTheFirstAppNotInstalled()
+    {
+        Game.Start();
+        Assert.Equal("DevAd_Spider", Bottom(0).uiDevAdSprite.spriteName);
+
+        Game.Start(null, () => AndroidDevice.installedPackages.Add("com.example.spider"));
+        Assert.Equal("DevAd_FreeCell", Bottom(0).uiDevAdSprite.spriteName);
+        Assert.Contains("[url] market://details?id=com.example.freecell", Game.Do("click uiDevAdSprite"));
+
+        Game.Start(null, () => AndroidDevice.installedPackages.AddRange(new[] { "com.example.spider", "com.example.freecell", "com.example.pyramid" }));
+        Assert.False(Bottom(0).uiDevAdGo.activeSelf);
+    }
+}
