@@ -4,26 +4,18 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class AdTests
 {
-    static readonly WebProxy proxy = new WebProxy();
     static readonly string served = Path.Combine(AppContext.BaseDirectory, "../../../../stubs/selfad");
-
-    // WWW's shared HttpClient takes DefaultProxy at its first request: set it before any test runs.
-    [ModuleInitializer]
-    internal static void SetProxy()
-    {
-        HttpClient.DefaultProxy = proxy;
-    }
 
     static void StartWithSelfAd(string folder, string data = null, Action device = null)
     {
-        proxy.Address = new Uri("http://127.0.0.1:" + SelfAdServer.Start(folder));
+        IWebProxy before = HttpClient.DefaultProxy;
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + SelfAdServer.Start(folder));
         try
         {
             Game.Start(data, device);
@@ -31,7 +23,7 @@ public class AdTests
         }
         finally
         {
-            proxy.Address = null;
+            HttpClient.DefaultProxy = before;
         }
     }
 
