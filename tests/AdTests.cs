@@ -32,11 +32,15 @@ public class AdTests
         return UIControl.uiControl.uiBottom[i];
     }
 
-    // Downloads finish in real time.
+    // Downloads finish in real time, and the bar gives up its checks after 155 simulated seconds.
     static void WaitForIcon(int bottom)
     {
         Stopwatch watch = Stopwatch.StartNew();
-        while (Icon(bottom) == null && watch.ElapsedMilliseconds < 8000) Engine.Frame();
+        while (Icon(bottom) == null && watch.ElapsedMilliseconds < 8000)
+        {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(2);
+        }
         Assert.NotNull(Icon(bottom));
     }
 
