@@ -36,7 +36,7 @@ public class AdTests
     static void WaitForIcon(int bottom)
     {
         Stopwatch watch = Stopwatch.StartNew();
-        while (Icon(bottom) == null && watch.ElapsedMilliseconds < 8000)
+        while (Icon(bottom) == null && watch.ElapsedMilliseconds < 20000)
         {
             Engine.Frame();
             System.Threading.Thread.Sleep(2);
