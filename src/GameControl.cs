@@ -247,7 +247,7 @@ public class GameControl : MonoBehaviour
         Stats stats = Singleton<Stats>.Instance;
         if (!isWin && stats.moves > 0)
         {
-            Singleton<TotalStats>.Instance.SetGameStats(cardMode, false, stats.score, stats.moves, stats.timeElapse);
+            Singleton<TotalStats>.Instance.SetGameStats(Singleton<GameSetting>.Instance.cardMode, false, stats.score, stats.moves, stats.timeElapse);
         }
         EndFirstPlay();
     }
@@ -335,13 +335,10 @@ public class GameControl : MonoBehaviour
             bool draw = source is CardDraw;
             int i = draw ? source.Count() - 1 : source.cardStack.FindIndex((CardBase c) => { return c.flip; });
             if (i < 0) continue;
-            foreach (CardAnchor anchor in anchors)
+            if (rule.SmartMove(source.cardStack.GetRange(i, source.Count() - i), source, ref target) && (i > 0 || draw || target.Count() > 0))
             {
-                if (!anchor.EqualTo(source) && anchor.CanDropCard(source.cardStack[i]) && (i > 0 || draw || anchor.Count() > 0))
-                {
-                    HintMove(source, i, anchor);
-                    return;
-                }
+                HintMove(source, i, target);
+                return;
             }
         }
 

@@ -161,7 +161,7 @@ public class UIGameWin : MonoBehaviour {
         int score = stats.score;
         int timeElapse = stats.timeElapse;
         int moves = stats.moves;
-        int cardMode = GameControl.gameControl.cardMode;
+        int cardMode = Singleton<GameSetting>.Instance.cardMode;
         // These must run before SetGameStats below, or this win would be compared against itself.
         bool newMovesBest = Singleton<TotalStats>.Instance.IsNewBestMoves(cardMode, moves);
         bool newScoreBest = Singleton<TotalStats>.Instance.IsNewBestScore(cardMode, score);
@@ -195,7 +195,7 @@ public class UIGameWin : MonoBehaviour {
         if(gameType == GameControl.GameType.daily) {
             Singleton<DataDaily>.Instance.SetTodayScore(gameTime.Year, gameTime.Month, gameTime.Day, score);
         }
-        Singleton<TotalStats>.Instance.SetGameStats(cardMode, true, score, moves, timeElapse);
+        Singleton<TotalStats>.Instance.SetGameStats(Singleton<GameSetting>.Instance.cardMode, true, score, moves, timeElapse);
         
         List<ScoreData> todayData = Singleton<ScoreStats>.Instance.GetTodayTopScore();
         TotalStats.Stats totalStats = Singleton<TotalStats>.Instance.GetTotalStats();

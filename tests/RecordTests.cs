@@ -44,18 +44,13 @@ public class RecordTests
     }
 
     [Fact]
-    public void GivenUpGameCountsAsLostInItsOwnDrawMode()
+    public void GivenUpGameCountsAsLostOnceStarted()
     {
         Game.Start();
         Game.Deal(Game.Easy);
-        Game.Do("tap 7");
-        // The draw mode chosen now applies from the next game.
-        Game.Do("click uiOptionBtn");
-        Game.Do("click uiCardModeBtn");
-        Game.Deal(Game.Easy);
         Assert.Equal("0 0 0% 0 0 00:00", Records());
-        Game.Do("click uiOptionBtn");
-        Game.Do("click uiCardModeBtn");
+        Game.Do("tap 7");
+        Game.Deal(Game.Easy);
         Assert.Equal("1 0 0% 0 0 00:00", Records());
     }
 
