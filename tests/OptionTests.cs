@@ -46,39 +46,30 @@ public class OptionTests
     public void PanelChoicesGoOnTheTableAndLastToTheNextStart()
     {
         Game.Start();
-        try
-        {
-            Game.Do("click uiOptionBtn");
-            Game.Do("click uiCardBackBtn");
-            Game.Do("click uiCardBack/uiScrollView/uiGrid/01");
-            Game.Do("click uiCardBack/uiDoneBtn");
-            Assert.All(Cards(false), c => Assert.Equal("Card-Back-BG-02", c.uiSprite.spriteName));
-            Game.Do("click uiCardFrontBtn");
-            Game.Do("click uiCardFrontList1");
-            // The back key closes the panel as Done does.
-            Game.Do("key escape");
-            Assert.All(Cards(true), c => Assert.StartsWith("Card-Front-1-", c.uiSprite.spriteName));
-            Game.Do("click uiBackdropBtn");
-            Game.Do("click uiBackdrop/uiGrid/BG03");
-            Assert.Equal("BG03", GameControl.gameControl.uiBackdrop.spriteName);
-            Game.Do("click uiLanguageBtn");
-            // The turn carries the panel to the landscape options, which relabel on the pick.
-            Game.Do("turn landscape");
-            Game.Do("click uiLanguage/uiGrid/French");
-            Assert.Contains("uiSoundBtn=Son: Oui", Program.Show());
+        Game.Do("click uiOptionBtn");
+        Game.Do("click uiCardBackBtn");
+        Game.Do("click uiCardBack/uiScrollView/uiGrid/01");
+        Game.Do("click uiCardBack/uiDoneBtn");
+        Assert.All(Cards(false), c => Assert.Equal("Card-Back-BG-02", c.uiSprite.spriteName));
+        Game.Do("click uiCardFrontBtn");
+        Game.Do("click uiCardFrontList1");
+        // The back key closes the panel as Done does.
+        Game.Do("key escape");
+        Assert.All(Cards(true), c => Assert.StartsWith("Card-Front-1-", c.uiSprite.spriteName));
+        Game.Do("click uiBackdropBtn");
+        Game.Do("click uiBackdrop/uiGrid/BG03");
+        Assert.Equal("BG03", GameControl.gameControl.uiBackdrop.spriteName);
+        Game.Do("click uiLanguageBtn");
+        // The turn carries the panel to the landscape options, which relabel on the pick.
+        Game.Do("turn landscape");
+        Game.Do("click uiLanguage/uiGrid/French");
+        Assert.Contains("uiSoundBtn=Son: Oui", Program.Show());
 
-            // The language is the stand-in's static, kept over a start unless reset.
-            Localization.language = "English";
-            Game.Start(Game.Data);
-            Assert.Equal("French", Localization.language);
-            Assert.Equal("BG03", GameControl.gameControl.uiBackdrop.spriteName);
-            Assert.All(Cards(false), c => Assert.Equal("Card-Back-BG-02", c.uiSprite.spriteName));
-            Assert.All(Cards(true), c => Assert.StartsWith("Card-Front-1-", c.uiSprite.spriteName));
-        }
-        finally
-        {
-            Localization.language = "English";
-        }
+        Game.Start(Game.Data);
+        Assert.Equal("French", Localization.language);
+        Assert.Equal("BG03", GameControl.gameControl.uiBackdrop.spriteName);
+        Assert.All(Cards(false), c => Assert.Equal("Card-Back-BG-02", c.uiSprite.spriteName));
+        Assert.All(Cards(true), c => Assert.StartsWith("Card-Front-1-", c.uiSprite.spriteName));
     }
 
     [Fact]

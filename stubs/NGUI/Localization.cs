@@ -32,6 +32,12 @@ public static class Localization
         }
     }
 
+    // A new run of the engine starts in the first language.
+    internal static void Reset()
+    {
+        column = 0;
+    }
+
     // Null when the key or its value in the current language is missing.
     public static string Get(string key)
     {

@@ -53,6 +53,7 @@ namespace UnityEngine
             Directory.CreateDirectory(persistentDataPath);
             Application.persistentDataPath = persistentDataPath;
             PlayerPrefs.Load();
+            Localization.Reset();
             Errors.Clear();
         }
 
