@@ -12,7 +12,8 @@ public class AssetDownloader : Singleton<AssetDownloader>
 
     public string GetCachedAssetFilePath(string url)
     {
-        return Application.persistentDataPath + "/selfad/" + url.Substring(url.LastIndexOf('/') + 1);
+        // The URL's path is kept, so that an icon and a picture of one name don't meet.
+        return Application.persistentDataPath + "/selfad" + new System.Uri(url).AbsolutePath;
     }
 
     public void StartDownload(string url, Callback<string> done)
