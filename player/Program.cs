@@ -232,8 +232,6 @@ public static class Program
 
     public static string Name(CardBase c)
     {
-        if (!c.flip) return "##";
-        string r = c.rank == 1 ? "A" : c.rank == 11 ? "J" : c.rank == 12 ? "Q" : c.rank == 13 ? "K" : c.rank.ToString();
-        return r + c.suit.ToString().Substring(0, 1).ToUpperInvariant();
+        return c.flip ? c.ToString() : "##";
     }
 }
