@@ -8,7 +8,6 @@ public static class AndroidDevice
     public static int signedIn;
     public static Dictionary<string, string> onlineParams = new Dictionary<string, string>();
     public static List<string> installedPackages = new List<string>();
-    public static string versionName = "1.0";
 
     const string Player = "com.unity3d.player.UnityPlayer";
     const string Activity = "com.unity3d.player.UnityPlayerActivity";
@@ -30,12 +29,10 @@ public static class AndroidDevice
         { Activity + ".showInterstitialOver", none },
         { Activity + ".showBanner", none },
         { Activity + ".hideBanner", none },
-        { Activity + ".switchQuitViewInUIThread", none },
         { Activity + ".showAllLeaderboards", none },
         { Activity + ".submitScore", new Type[] { typeof(string), typeof(int) } },
         { Activity + ".showRate", none },
         { Activity + ".sendInvitation", new Type[] { typeof(string), typeof(string) } },
-        { Activity + ".getVersionName", none },
         { Activity + ".isSigned", none },
         { Activity + ".callUmeng", text },
         { Activity + ".getPackageManager", none },
@@ -50,7 +47,6 @@ public static class AndroidDevice
         signedIn = 0;
         onlineParams = new Dictionary<string, string>();
         installedPackages = new List<string>();
-        versionName = "1.0";
     }
 
     internal static void FindClass(string className)
@@ -85,7 +81,6 @@ public static class AndroidDevice
         string value;
         switch (method)
         {
-            case "getVersionName": return versionName;
             case "isSigned": return signedIn;
             case "callUmeng": return onlineParams.TryGetValue((string)args[0], out value) ? value : "";
             case "getPackageManager": return new AndroidJavaObject(PackageManager, null);

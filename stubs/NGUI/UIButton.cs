@@ -43,13 +43,11 @@ public class EventDelegate
 
 public class UIButtonColor : MonoBehaviour
 {
-    public enum State { Normal, Hover, Pressed, Disabled }
+    public enum State { Normal, Disabled }
 
-    public State state = State.Normal;
-
+    // Nothing here draws a button: its state is not kept.
     public void SetState(State state, bool instant)
     {
-        this.state = state;
     }
 }
 
@@ -60,11 +58,7 @@ public class UIButton : UIButtonColor
     public bool isEnabled
     {
         get { return enabled; }
-        set
-        {
-            enabled = value;
-            SetState(value ? State.Normal : State.Disabled, true);
-        }
+        set { enabled = value; }
     }
 
     // A disabled button takes no clicks.

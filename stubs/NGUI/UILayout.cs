@@ -80,11 +80,7 @@ public class UIRoot : MonoBehaviour
         {
             bool landscape = Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight;
             float aspect = landscape ? 16f / 9f : 9f / 16f;
-            float widthFit = manualWidth / aspect;
-            if (fitWidth && fitHeight) return (int)System.Math.Round(System.Math.Max(widthFit, manualHeight));
-            if (fitWidth) return (int)System.Math.Round(widthFit);
-            if (fitHeight) return manualHeight;
-            return (int)System.Math.Round(System.Math.Min(widthFit, manualHeight));
+            return fitWidth ? (int)System.Math.Round(manualWidth / aspect) : manualHeight;
         }
     }
 

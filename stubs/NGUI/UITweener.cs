@@ -3,9 +3,6 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-
-    public Style style = Style.Once;
     public float duration = 1f;
     public float tweenFactor;
 
@@ -28,20 +25,11 @@ public abstract class UITweener : MonoBehaviour
         Update();
     }
 
-    // An enabled tween advances each frame; a Once tween stops itself at either end.
+    // An enabled tween advances each frame and stops itself at the end it plays toward.
     protected void Update()
     {
-        tweenFactor += direction * (duration > 0f ? Time.deltaTime / duration : 1f);
-        if (style == Style.Loop && (tweenFactor > 1f || tweenFactor < 0f))
-        {
-            tweenFactor -= System.MathF.Floor(tweenFactor);
-        }
-        else if (style == Style.PingPong && (tweenFactor > 1f || tweenFactor < 0f))
-        {
-            tweenFactor = tweenFactor > 1f ? 2f - tweenFactor : -tweenFactor;
-            direction = -direction;
-        }
-        else if (style == Style.Once && (direction > 0f ? tweenFactor >= 1f : tweenFactor <= 0f))
+        tweenFactor += direction * Time.deltaTime / duration;
+        if (direction > 0f ? tweenFactor >= 1f : tweenFactor <= 0f)
         {
             tweenFactor = System.Math.Clamp(tweenFactor, 0f, 1f);
             enabled = false;

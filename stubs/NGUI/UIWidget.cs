@@ -16,7 +16,6 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public UIAtlas atlas;
     public string spriteName;
 }
 
@@ -27,7 +26,6 @@ public class UITexture : UIWidget
 
 public class UISpriteData
 {
-    public string name;
 }
 
 public class UIAtlas : MonoBehaviour
@@ -36,9 +34,6 @@ public class UIAtlas : MonoBehaviour
 
     public UISpriteData GetSprite(string name)
     {
-        if (!spriteList.Contains(name)) return null;
-        UISpriteData data = new UISpriteData();
-        data.name = name;
-        return data;
+        return spriteList.Contains(name) ? new UISpriteData() : null;
     }
 }

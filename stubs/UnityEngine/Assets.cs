@@ -66,33 +66,20 @@ namespace UnityEngine
             get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); }
         }
 
-        // A new texture of the downloaded bytes, named after the URL's file.
+        // A new texture named after the URL's file.
         public Texture2D texture
         {
-            get { return data == null || !isDone ? null : new Texture2D(data) { name = Path.GetFileName(url.Split('?')[0]) }; }
+            get { return data == null || !isDone ? null : new Texture2D { name = Path.GetFileName(url.Split('?')[0]) }; }
         }
     }
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
-    // Holds the encoded image; a PNG's size is read from its header.
+    // The image is not kept: a texture is its name.
     public class Texture2D : Texture
     {
-        internal readonly byte[] data;
-
-        internal Texture2D(byte[] data)
-        {
-            this.data = data;
-            if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-            {
-                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-            }
-        }
     }
 
     public class TextAsset : Object
@@ -123,8 +110,6 @@ namespace UnityEngine
         {
             if (isPlaying) Play(lastPlayed);
         }
-
-        public void Stop() { isPlaying = false; }
     }
 
     public class ParticleSystem : Component

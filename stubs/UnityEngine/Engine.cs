@@ -18,10 +18,8 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal static readonly List<Coroutine> running = new List<Coroutine>();
-        internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysNext = new HashSet<KeyCode>();
-        internal static bool inFrame;
         internal static double time;
         internal static int frameCount;
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
@@ -36,13 +34,12 @@ namespace UnityEngine
             foreach (GameObject go in Roots()) DestroyNow(go);
             all.Clear();
             running.Clear();
-            destroyQueue.Clear();
             scopes.Clear();
             scenes.Clear();
             prefabs.Clear();
             keysDown.Clear();
             keysNext.Clear();
-            inFrame = quitRequested = false;
+            quitRequested = false;
             time = 0;
             frameCount = 0;
             pendingLevel = -1;
@@ -76,35 +73,25 @@ namespace UnityEngine
         // Application.LoadLevel: at the end of this frame, or of the next one when called between frames.
         internal static void RequestLoad(int index) { pendingLevel = index; }
 
-        public static void Frame(float deltaTime = 1f / 30)
+        public static void Frame()
         {
             frameCount++;
-            time += deltaTime;
-            Time.deltaTime = deltaTime;
+            Time.deltaTime = 1f / 30;
+            time += Time.deltaTime;
             keysDown = keysNext;
             keysNext = new HashSet<KeyCode>();
-            inFrame = true;
-            try
+            MonoBehaviour[] scripts = Scripts();
+            foreach (MonoBehaviour mb in scripts)
             {
-                MonoBehaviour[] scripts = Scripts();
-                foreach (MonoBehaviour mb in scripts)
-                {
-                    if (!Live(mb) || !mb.awoken || !mb.enabled || mb.started) continue;
-                    mb.started = true;
-                    if (Call(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
-                }
-                foreach (MonoBehaviour mb in scripts)
-                    if (Live(mb) && mb.enabled && mb.started) Call(mb, "Update");
-                foreach (Coroutine c in running.ToArray())
-                    if (!c.done && Ready(c)) Step(c);
-                running.RemoveAll(c => c.done);
+                if (!Live(mb) || !mb.awoken || !mb.enabled || mb.started) continue;
+                mb.started = true;
+                if (Call(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
             }
-            finally
-            {
-                inFrame = false;
-            }
-            foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
-            destroyQueue.Clear();
+            foreach (MonoBehaviour mb in scripts)
+                if (Live(mb) && mb.enabled && mb.started) Call(mb, "Update");
+            foreach (Coroutine c in running.ToArray())
+                if (!c.done && Ready(c)) Step(c);
+            running.RemoveAll(c => c.done);
             keysDown.Clear();
             if (pendingLevel >= 0)
             {
@@ -257,22 +244,11 @@ namespace UnityEngine
             return nodes;
         }
 
-        internal static void DestroyNow(Object obj)
+        // A root and what is under it.
+        static void DestroyNow(GameObject go)
         {
-            if (obj.destroyed) return;
-            if (obj is GameObject go)
-            {
-                if (go.activeInHierarchy) go.SetActive(false);
-                DestroyTree(go);
-                go.transform.parent?.children.Remove(go.transform);
-            }
-            else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed");
-            else if (obj is Component c)
-            {
-                DestroyComponent(c);
-                c.gameObject.components.Remove(c);
-            }
-            else obj.destroyed = true;
+            if (go.activeInHierarchy) go.SetActive(false);
+            DestroyTree(go);
         }
 
         static void DestroyTree(GameObject go)
@@ -309,7 +285,6 @@ namespace UnityEngine
             if (frameCount <= c.yieldFrame) return false;
             if (c.wait is WaitForSeconds) return time >= c.resumeAt - 1e-5;
             if (c.wait is WWW www) return www.isDone;
-            if (c.wait is Coroutine inner) return inner.done;
             return true;
         }
 
@@ -320,9 +295,6 @@ namespace UnityEngine
                 if (!c.routine.MoveNext())
                 {
                     c.done = true;
-                    // A coroutine waiting on this one goes on in the same frame.
-                    foreach (Coroutine waiter in running.ToArray())
-                        if (waiter.wait == c && !waiter.done && Ready(waiter)) Step(waiter);
                     return;
                 }
             }

@@ -23,8 +23,6 @@ namespace UnityEngine
             Engine.Step(c);
             return c;
         }
-
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class YieldInstruction

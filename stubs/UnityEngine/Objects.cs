@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return !IsNull(o); }
-
         // Only registered prefabs (what Resources.Load returns) can be instantiated here.
         public static Object Instantiate(Object original)
         {
@@ -35,18 +33,9 @@ namespace UnityEngine
             return Engine.Load(prefab.prefab);
         }
 
-        // Takes effect at the end of the current frame (at once outside a frame).
-        public static void Destroy(Object obj)
-        {
-            if (IsNull(obj)) return;
-            if (Engine.inFrame) Engine.destroyQueue.Add(obj);
-            else Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.keep = true;
+            ((GameObject)target).keep = true;
         }
 
         // The first one on an active object.
@@ -55,7 +44,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.all)
             {
                 if (!go.activeInHierarchy) continue;
-                if (go is T g) return g;
                 foreach (Component c in go.components)
                     if (c is T t) return t;
             }
@@ -73,7 +61,7 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject(string name = "New Game Object") : this(name, true) { }
+        public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool live)
         {
@@ -104,20 +92,18 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
+            Collect(this, found);
             return found.ToArray();
         }
 
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+        static void Collect<T>(GameObject go, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             found.AddRange(go.components.OfType<T>());
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, found);
+            foreach (Transform child in go.transform.children) Collect(child.gameObject, found);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -162,8 +148,7 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component

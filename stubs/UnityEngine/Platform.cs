@@ -9,14 +9,13 @@ namespace UnityEngine
 {
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Application
     {
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string persistentDataPath { get; internal set; }
         public static string bundleIdentifier { get; set; } = "com.example.solitaire";
 
@@ -34,14 +33,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-
-        static bool landscape
-        {
-            get { return orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight; }
-        }
-
-        public static int width { get { return landscape ? 1280 : 720; } }
-        public static int height { get { return landscape ? 720 : 1280; } }
     }
 
     public static class Input
@@ -55,11 +46,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-
         public static float deltaTime { get; internal set; }
-        public static float time { get { return (float)Engine.time; } }
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
     }
 
     public static class Debug
@@ -98,7 +85,7 @@ namespace UnityEngine
             if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(prefs));
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key, int defaultValue)
         {
             object v;
             return prefs.TryGetValue(key, out v) && v is int i ? i : defaultValue;
@@ -113,8 +100,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { prefs[key] = value; }
         public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
-        public static void DeleteAll() { prefs.Clear(); }
     }
 
     public static class Resources
@@ -128,7 +113,5 @@ namespace UnityEngine
             if (!File.Exists(file)) return null;
             return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
         }
-
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 }
