@@ -94,10 +94,7 @@ public class GameControl : MonoBehaviour
         }
         UIControl.uiControl.Init();
         GameSetting setting = Singleton<GameSetting>.Instance;
-        foreach (UIBottom bottom in UIControl.uiControl.uiBottom)
-        {
-            bottom.uiHintBtn.gameObject.SetActive(setting.hint == 1);
-        }
+        ShowHintButtons();
         if (!string.IsNullOrEmpty(setting.language))
         {
             Localization.language = setting.language;
@@ -536,6 +533,17 @@ public class GameControl : MonoBehaviour
     public void ChangeBackdrop()
     {
         uiBackdrop.spriteName = Singleton<GameSetting>.Instance.backdrop;
+    }
+
+    /// <summary>
+    /// Both bottom bars show the hint button while the hint setting is on.
+    /// </summary>
+    public void ShowHintButtons()
+    {
+        foreach (UIBottom bottom in UIControl.uiControl.uiBottom)
+        {
+            bottom.uiHintBtn.gameObject.SetActive(Singleton<GameSetting>.Instance.hint == 1);
+        }
     }
 
     public void ShowDailyBottomTip()

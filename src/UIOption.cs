@@ -71,10 +71,7 @@ public class UIOption : UIDialog
     {
         setting.hint = 1 - setting.hint;
         Apply();
-        foreach (UIBottom bottom in UIControl.uiControl.uiBottom)
-        {
-            bottom.uiHintBtn.gameObject.SetActive(setting.hint == 1);
-        }
+        GameControl.gameControl.ShowHintButtons();
     }
 
     void OnLeftHandedBtn()
