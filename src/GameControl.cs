@@ -262,7 +262,6 @@ public class GameControl : MonoBehaviour
     public void StartNewGame()
     {
         if (gameInit || autoPlaying) return;
-        Singleton<InterstitialAdController>.Instance.ShowAd();
         LeaveGame();
         gameType = GameType.random;
         gameDateTime = DateTime.Now;

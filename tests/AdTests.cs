@@ -65,7 +65,13 @@ public class AdTests
     static string Ads(int popType)
     {
         Start("{pop_type=" + popType + "}");
-        return string.Concat(new[] { "uiGameBtn", "uiNewGameBtn", "uiGameBtn" }.Select(b => Game.Do("click " + b).Contains("[device] showInterstitialOver") ? "x" : "-"));
+        // One mark per opening of the menu; the New Game that closes it asks for no ad of its own.
+        return string.Concat(Enumerable.Range(0, 4).Select(i =>
+        {
+            string menu = Game.Do("click uiGameBtn");
+            Assert.DoesNotContain("Interstitial", Game.Do("click uiNewGameBtn"));
+            return menu.Contains("[device] showInterstitialOver") ? "x" : "-";
+        }));
     }
 
     static string Banner(string command)
@@ -79,9 +85,9 @@ public class AdTests
         Start("{pop_type=1}", false);
         Assert.DoesNotContain("Interstitial", Game.Do("click uiGameBtn") + Game.Do("click uiNewGameBtn"));
         Assert.Matches(@"showInterstitialBefore\n(.*\n)*\[device\] showInterstitialAfter\n\[device\] showInterstitialOver\n", Game.Do("click uiOptionBtn"));
-        Assert.Equal("---", Ads(0));
-        Assert.Equal("xxx", Ads(1));
-        Assert.Equal("x-x", Ads(2));
+        Assert.Equal("----", Ads(0));
+        Assert.Equal("xxxx", Ads(1));
+        Assert.Equal("x-x-", Ads(2));
         string random = Ads(3);
         Assert.StartsWith("x", random);
         Assert.DoesNotContain("--", random);
