@@ -20,7 +20,7 @@ public class CardDraw : CardSlot
         Vector3 pos = GetPosition();
         if (gameCtrl.cardMode == 3)
         {
-            pos.x += (i - Mathf.Max(0, total - 3)) * fanSpace * (pos.x > 0 ? -1f : 1f);
+            pos.x += Mathf.Max(0, i - Mathf.Max(0, total - 3)) * fanSpace * (pos.x > 0 ? -1f : 1f);
         }
         return pos;
     }

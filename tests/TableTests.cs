@@ -120,6 +120,7 @@ public class TableTests
         }
         Assert.Equal(0, Game.Slot(6).Count());
         Assert.All(Game.Slot(5).cardStack, c => Assert.True(c.flip));
+        Assert.All(Game.Slot(5).cardStack.SkipLast(3), c => Assert.Equal(Game.Slot(5).GetPosition(), c.GetPosition()));
         Game.Do("tap 6");
         Assert.Equal(0, Game.Slot(5).Count());
         Assert.All(Game.Slot(6).cardStack, c => Assert.False(c.flip));
