@@ -318,7 +318,7 @@ public class SelfAdIconData
         this.iconUrl = SelfAdDefine.icon_url + this.icon;
         this.id = id;
 
-        isLoaded = true;
+        isLoaded = false;
     }
 
     public void FetchPicture()

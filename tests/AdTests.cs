@@ -12,14 +12,15 @@ public class AdTests
 {
     static readonly string served = Path.Combine(AppContext.BaseDirectory, "../../../../stubs/selfad");
 
-    static void StartWithSelfAd(string folder, string data = null, Action device = null)
+    static void StartWithSelfAd(string folder, string data = null, Action device = null, Func<bool> ready = null)
     {
         IWebProxy before = HttpClient.DefaultProxy;
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + SelfAdServer.Start(folder));
         try
         {
             Game.Start(data, device);
-            WaitForIcon(0);
+            if (ready == null) WaitForIcon(0);
+            else Wait(ready);
         }
         finally
         {
@@ -35,13 +36,18 @@ public class AdTests
     // Downloads finish in real time, and the bar gives up its checks after 155 simulated seconds.
     static void WaitForIcon(int bottom)
     {
+        Wait(() => Icon(bottom) != null);
+        Assert.NotNull(Icon(bottom));
+    }
+
+    static void Wait(Func<bool> ready)
+    {
         Stopwatch watch = Stopwatch.StartNew();
-        while (Icon(bottom) == null && watch.ElapsedMilliseconds < 20000)
+        while (!ready() && watch.ElapsedMilliseconds < 20000)
         {
             Engine.Frame();
             System.Threading.Thread.Sleep(2);
         }
-        Assert.NotNull(Icon(bottom));
     }
 
     static string Icon(int bottom)
@@ -128,6 +134,21 @@ public class AdTests
         StartWithSelfAd(conf, Game.Data);
         Game.Do("click uiAdIconNewGame");
         Assert.NotNull(Bottom(0).uiSelfAd.uiTexture.mainTexture);
+    }
+
+    [Fact]
+    public void IconIsOfferedOnlyOnceItsPictureIsDownloaded()
+    {
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        foreach (string file in Directory.GetFiles(served, "*", SearchOption.AllDirectories).Where(f => !f.Contains("/icon/")))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(folder + file.Substring(served.Length)));
+            File.Copy(file, folder + file.Substring(served.Length));
+        }
+        StartWithSelfAd(folder, null, null, () => Directory.Exists(Game.Data + "/selfad/remote_config/pic") && Directory.GetFiles(Game.Data + "/selfad/remote_config/pic").Length == 5);
+        Engine.Run(6);
+        Assert.False(Bottom(0).uiAdIconNewGame.gameObject.activeSelf);
+        Assert.True(Bottom(0).uiDevAdGo.activeSelf);
     }
 
     [Fact]
