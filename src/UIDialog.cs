@@ -9,16 +9,18 @@ public class UIDialog : UIBase {
     public Callback closeCallback;
     protected string closeAniName = "AM_BoxClose";
     protected float closeWait = 0.5f;
+    bool closing;
 
     /// <summary>
-    /// Does nothing when already hidden, so a second close neither replays the sound nor restarts
-    /// the coroutine.
+    /// Does nothing when already hidden or closing, so a second close neither replays the sound
+    /// nor restarts the coroutine.
     /// </summary>
     public void OnClose() {
-        if(!gameObject.activeSelf) {
+        if(!gameObject.activeSelf || closing) {
             return;
         }
 
+        closing = true;
         Singleton<SoundManager>.Instance.PlaySound("main_menu_slide_out-wav");
 		StartCoroutine (DoClose ());
 	}
@@ -39,6 +41,11 @@ public class UIDialog : UIBase {
 
     public virtual void OnEscapeKeyDown() {
         OnClose();
+    }
+
+    // Hiding ends the close, also when the dialog is hidden while its close animation plays.
+    void OnDisable() {
+        closing = false;
     }
 
     /// <summary>

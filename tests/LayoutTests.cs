@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -88,7 +89,15 @@ public class LayoutTests
         Assert.True(Open("uiOption/uiCardBack", 0));
         Game.Do("key escape");
         Assert.True(Open("uiOption", 0) && !Open("uiOption/uiCardBack", 0));
-        Game.Do("key escape");
+        // A second press while the options slide out closes them no second time.
+        Game.Out.GetStringBuilder().Clear();
+        for (int i = 0; i < 2; i++)
+        {
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Frame();
+        }
+        Assert.Single(Regex.Matches(Game.Out.ToString(), "slide_out"));
+        Game.Do("wait 1");
         Assert.False(Open("uiOption", 0));
         GameObject ask = GameControl.gameControl.uiMessageBoxNY.gameObject;
         Assert.False(ask.activeSelf);
