@@ -50,8 +50,8 @@ public class UIMessageBox : MonoBehaviour {
         callback = cb;
         if(show) {
             uiText.text = text;
-            animation.Play(aniOpenName);
             gameObject.SetActive(show);
+            animation.Play(aniOpenName);
         }else {
             StartCoroutine(Close());
         }

@@ -106,6 +106,8 @@ public class LayoutTests
         Game.Do("click uiMessageBoxNY/uiCancel");
         Assert.False(ask.activeSelf || Engine.quitRequested);
         Game.Do("key escape");
+        // Shown again, the box plays its opening once more.
+        Assert.Equal("AM_BoxOpen", GameControl.gameControl.uiMessageBoxNY.animation.lastPlayed);
         Assert.Contains("[app] quit", Game.Do("click uiMessageBoxNY/uiConfirm"));
         Assert.True(Engine.quitRequested);
     }

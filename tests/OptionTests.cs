@@ -84,6 +84,7 @@ public class OptionTests
         Game.Do("click uiCardBack/uiScrollView/uiGrid/02");
         Assert.DoesNotContain("showRate", Game.Do("click uiStarBtnList2"));
         Assert.Equal(Utils.GetLocalizationValue(UIConstantString.RATE_3_STAR_TIP), GameControl.gameControl.uiMessageBox.uiText.text);
+        Assert.Equal("AM_BoxOpen", GameControl.gameControl.uiMessageBox.animation.lastPlayed);
         Assert.False(Locked("Card-Back-BG-03"));
         Game.Do("click uiMessageBox/uiConfirm");
         Game.Do("click uiCardBack/uiScrollView/uiGrid/02");

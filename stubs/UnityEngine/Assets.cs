@@ -90,7 +90,7 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { this.bytes = bytes; }
     }
 
-    // Clips are art, not here: it records what was last played.
+    // Clips are art, not here: it records what was last played. As in Unity, an inactive object plays nothing.
     public class Animation : Behaviour
     {
         public string lastPlayed { get; private set; }
@@ -100,6 +100,7 @@ namespace UnityEngine
 
         public bool Play(string clip)
         {
+            if (!gameObject.activeInHierarchy) return false;
             lastPlayed = clip;
             isPlaying = true;
             return true;
