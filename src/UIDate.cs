@@ -68,7 +68,7 @@ public class UIDate : MonoBehaviour {
     /// </summary>
     public void ShowCrown(bool isShow, bool playAni = false) {
         uiNumber.gameObject.SetActive(!isShow);
-        uiIconPlatinumCrown.SetActive(!isShow);
+        uiIconPlatinumCrown.SetActive(false);
         if(playAni) {
             ani.Play("AM_DataGetCrown");
         }else {
@@ -82,7 +82,7 @@ public class UIDate : MonoBehaviour {
     /// </summary>
     public void ShowPlatinumCrown(bool isShow, bool playAni = false) {
         uiNumber.gameObject.SetActive(!isShow);
-        uiIconCrown.SetActive(!isShow);
+        uiIconCrown.SetActive(false);
         if(playAni) {
             ani.Play("AM_DataGetCrown2");
         }else {
