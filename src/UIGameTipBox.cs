@@ -23,23 +23,24 @@ public class UIGameTipBox : UIBase {
     }
 	
     private void OnDaily7BtnClick() {
-        StartCoroutine(Close());
+        Show(false);
     }
 
     private void OnCancelBtnClick() {
-        StartCoroutine(Close());
+        Show(false);
     }
 
     private void OnNewGameBtnClick() {
         GameControl.gameControl.StartNewGame();
-        StartCoroutine(Close());
+        Show(false);
     }
 
     private void OnScoreBtnClick() {
         GameControl.gameControl.ShowLeaderBoard();
-        StartCoroutine(Close());
+        Show(false);
     }
 
+    // The statistics dialog that the bar opens meanwhile keeps the banner and hides it when it closes.
     private void OnStatsBtnClick() {
         StartCoroutine(Close());
     }
@@ -52,7 +53,7 @@ public class UIGameTipBox : UIBase {
             return;
         }
         GameControl.gameControl.RestartGame();
-        StartCoroutine(Close());
+        Show(false);
     }
 
     private void OnBackgroundClick(GameObject go) {

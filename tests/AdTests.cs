@@ -109,6 +109,9 @@ public class AdTests
             Assert.Equal(open[kind], Banner("click uiOptionBtn"));
             Assert.Equal(kind == 2 ? "hideBanner" : "", Banner("click uiOption/uiCloseBtn"));
         }
+        // The game menu takes its banner away however it is closed.
+        Assert.StartsWith("showBanner", Banner("click uiGameBtn"));
+        Assert.Equal("hideBanner", Banner("click uiGameTipBox/uiCancelBtn"));
     }
 
     [Fact]
