@@ -130,7 +130,7 @@ public class DataDaily : Singleton<DataDaily>
         List<int> monthScores = cachedScores[keyname];
         // The crown is counted only the first time a day gets a nonzero score. Saving 0 does not
         // count it and leaves the day unsolved.
-        if(monthScores[day-1] == 0)
+        if(monthScores[day-1] == 0 && score != 0)
         {
             //第一次完成这一天游戏
             IncreaseAndSaveAllTimeCrown();
