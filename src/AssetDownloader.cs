@@ -44,5 +44,6 @@ public class AssetDownloader : Singleton<AssetDownloader>
         {
             Debug.Log("AssetDownloader failed url = " + url + ", error = " + www.error);
         }
+        www.Dispose();
     }
 }

@@ -44,9 +44,16 @@ public class NtpClient : Singleton<NtpClient> {
         // else branch runs only on an empty reply.
         socket.ReceiveTimeout = 10000;
 
-        int len = socket.Receive(ntpData);
+        int len;
+        try
+        {
+            len = socket.Receive(ntpData);
+        }
+        finally
+        {
+            socket.Close();
+        }
         Debug.Log("GetNetworkTime socket.Receive(ntpData) len = " + len);
-        socket.Close();
 
         if (len > 0)
         {

@@ -91,6 +91,7 @@ public class SelfAd : Singleton<SelfAd> {
                 }
             }
         }
+        www.Dispose();
     }
 
     /// <summary>

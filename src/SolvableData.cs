@@ -117,6 +117,7 @@ public class SolvableData : Singleton<SolvableData>
                     }
                 }
             }
+            www.Dispose();
         }
  
 
@@ -138,6 +139,7 @@ public class SolvableData : Singleton<SolvableData>
                 this.roundList.Add(solvable);
             }
         }
+        www2.Dispose();
 
     }
 

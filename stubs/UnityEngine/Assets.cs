@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     // Files (plain paths or file://) are read at once; http(s) loads in the background.
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         readonly Task download;
         byte[] data;
@@ -70,6 +70,12 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return data == null || !isDone ? null : new Texture2D { name = Path.GetFileName(url.Split('?')[0]) }; }
+        }
+
+        // Lets the downloaded bytes go.
+        public void Dispose()
+        {
+            data = null;
         }
     }
 
