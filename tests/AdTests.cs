@@ -145,8 +145,9 @@ public class AdTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         foreach (string file in Directory.GetFiles(served, "*", SearchOption.AllDirectories).Where(f => !f.Contains("/icon/")))
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(folder + file.Substring(served.Length)));
-            File.Copy(file, folder + file.Substring(served.Length));
+            string copy = folder + file.Substring(served.Length);
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
         }
         StartWithSelfAd(folder, null, null, () => Directory.Exists(Game.Data + "/selfad/remote_config/pic") && Directory.GetFiles(Game.Data + "/selfad/remote_config/pic").Length == 5);
         Engine.Run(6);
