@@ -86,7 +86,7 @@ public class GameSetting : Singleton<GameSetting> {
         language = PlayerPrefs.GetString("language", string.Empty);
         inviteNotice = PlayerPrefs.GetInt("inviteNotice", DataInvite.INVITE_NOTICE_1);
         newInviteCardbackNotice = PlayerPrefs.GetInt("newInviteCardbackNotice", 1);
-        orientation = PlayerPrefs.GetInt("orientation", 2);
+        orientation = PlayerPrefs.GetInt("orientation", Orientation.auto);
         if (hasSave)
         {
             Save();

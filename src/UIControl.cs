@@ -42,9 +42,9 @@ public class UIControl : MonoBehaviour
     public void Init()
     {
         deviceEvent.Init(OnOrientationChange, false);
-        // A stored setting of 2 starts in layout 0. ChangeOrientation ignores any value other than
-        // LANDSCAPE or PORTRAIT, so no layout gets applied for one.
-        int orientation = GameSetting.Instance.orientation == 2 ? 0 : GameSetting.Instance.orientation;
+        // A stored setting of auto starts in portrait. ChangeOrientation ignores any value other than
+        // landscape or portrait, so no layout gets applied for one.
+        int orientation = GameSetting.Instance.orientation == Orientation.auto ? Orientation.portrait : GameSetting.Instance.orientation;
         ChangeOrientation(orientation);
     }
 
@@ -142,7 +142,7 @@ public class UIControl : MonoBehaviour
         uiRoot.fitHeight = true;
 
         // Set before the dialogs move, so that `bottom` already returns the target layout's bar.
-        currentOrientation = 0;
+        currentOrientation = Orientation.portrait;
         HideAndShowDialogs(1, 0);
 
         GameControl.gameControl.ChangePortraitLayout();
@@ -156,14 +156,14 @@ public class UIControl : MonoBehaviour
         uiRoot.fitWidth = true;
         uiRoot.fitHeight = false;
 
-        currentOrientation = 1;
+        currentOrientation = Orientation.landscape;
         HideAndShowDialogs(0, 1);
 
         GameControl.gameControl.ChangeLandscapeLayout();
         GameControl.gameControl.SetLayout();
     }
     /// <summary>
-    /// Rebuilds the UI without touching Screen.orientation. Values other than LANDSCAPE or PORTRAIT
+    /// Rebuilds the UI without touching Screen.orientation. Values other than landscape or portrait
     /// do nothing.
     /// </summary>
     void ChangeUILayout(int myOrientation)
@@ -202,7 +202,7 @@ public class UIControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Ignored during auto play. In AUTO mode, a turn to the other layout rebuilds the UI, and a
+    /// Ignored during auto play. In auto mode, a turn to the other layout rebuilds the UI, and a
     /// turn within the same layout only flips the screen. With a fixed preference, only turns
     /// within the current layout are followed.
     /// </summary>

@@ -139,7 +139,7 @@ public class UIGameWin : MonoBehaviour {
     /// saved, then again after.
     /// </summary>
     public void SetData() {
-		LocalNotificationManager.ClearNotification (2);
+		LocalNotificationManager.ClearNotification (LocalNotificationManager.UnfinishNotice);
 		GameControl.gameControl.SetEmptyHistory();
         GameControl.GameType gameType = GameControl.gameControl.gameType;
         DateTime gameTime = GameControl.gameControl.gameDateTime;

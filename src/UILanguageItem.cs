@@ -10,11 +10,11 @@ public class UILanguageItem : MonoBehaviour {
 	}
 	
     /// <summary>
-    /// Orientation 1 selects the horizontal prefab; any other value uses the default one.
+    /// Orientation.landscape selects the horizontal prefab; any other value uses the default one.
     /// </summary>
     public static UILanguageItem Create(Transform parent, string country, int orientation) {
         string objName = "Prefabs/UI_LanguageItem";
-        if(orientation == 1) {
+        if(orientation == Orientation.landscape) {
             objName = "Prefabs/UI_LanguageItem_Horizontal";
         }
 		var go = Instantiate (Resources.Load (objName)) as GameObject;
