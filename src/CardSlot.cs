@@ -323,9 +323,8 @@ public class CardSlot : MonoBehaviour
     /// </summary>
     public virtual bool OnTapCard(CardBase card)
     {
-        bool ret = false;
         // Face-down cards and taps during a move are ignored.
-        if (!card.flip || moving)return ret;
+        if (!card.flip || moving)return false;
 
         List<CardBase> list = PopTapCards(card);
 
@@ -351,7 +350,7 @@ public class CardSlot : MonoBehaviour
 			}
         }
 
-		return ret;
+		return false;
     }
     
     public virtual void OnDragCard(CardBase card)
@@ -561,10 +560,8 @@ public class CardSlot : MonoBehaviour
     {
         if (cardStack.Count < num)return null;
 
-        List<CardBase> list = new List<CardBase>();
-
         int index = cardStack.Count - num;
-        list = cardStack.GetRange(index, num);
+        List<CardBase> list = cardStack.GetRange(index, num);
         cardStack.RemoveRange(index, num);
 
         foreach(CardBase each in list){

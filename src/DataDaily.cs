@@ -52,7 +52,6 @@ public class DataDaily : Singleton<DataDaily>
 
     public int GetScore(int year, int month, int day)
     {
-        int ret = 0;
         string keyName = year + "_" + month;
         if(!CacheMonthData(year,month))
         {
@@ -61,9 +60,7 @@ public class DataDaily : Singleton<DataDaily>
 
         List<int> monthScores = cachedScores[keyName];
         //数据index对应月份的天
-        ret = monthScores[day-1];
-
-        return ret;
+        return monthScores[day-1];
     }
 
     string GetKeyName(int year, int month)

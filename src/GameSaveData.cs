@@ -5,8 +5,7 @@ public class GameSaveData : Singleton<GameSaveData> {
 	public GameSaveData() {}
 
     public void Save<T> (string name, T data) {
-        string gameSolvedData = string.Empty;
-        PlayerPrefs.SetString(name, gameSolvedData);
+        PlayerPrefs.SetString(name, string.Empty);
         PlayerPrefs.Save();
     }
 

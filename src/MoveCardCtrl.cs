@@ -179,7 +179,7 @@ public class MoveCardCtrl
                     Debug.Log("distance = " + distance.ToString());
                     // Speed is set once per hint from the first card's distance, so the move takes
                     // about 1.28 s. For 256 units the speed is 200 per second.
-                    hintSpeed = (float)(100f * distance / 128);
+                    hintSpeed = 100f * distance / 128;
                 }
                 float step = hintSpeed * Time.deltaTime;
                 card.SetPosition(Vector3.MoveTowards(cardPosition, pos, step));
@@ -217,7 +217,6 @@ public class MoveCardCtrl
 			for (int i = 0; i < movePosition.Count; i++) {
 				Vector3 pos = movePosition [i];
 				CardBase card = cardList[i];
-				Vector3 cardPosition = card.GetPosition ();
 				if (card.GetPosition () != pos) {
 					isAllMoveFin = false;
 				}

@@ -135,17 +135,13 @@ public class MoveRule : Singleton<MoveRule> {
     /// </summary>
     public bool SmartMoveSite(CardBase card, CardSlot sourceSlot, ref CardSlot targetSlot)
     {
-        CardBase topCard = card;
-        Debug.Log("SmartMoveSite topCard = " + topCard);
+        Debug.Log("SmartMoveSite topCard = " + card);
         var sites = GetCardSites();
         foreach (CardSite site in sites)
         {
 
-            if (!sourceSlot.EqualTo(site) && site.CanDropCard(topCard))
+            if (!sourceSlot.EqualTo(site) && site.CanDropCard(card))
             {
-                List<CardBase> moveList = new List<CardBase>();
-                moveList.Add(card);
-
                 targetSlot = site;
                 return true;
             }
@@ -177,7 +173,6 @@ public class MoveRule : Singleton<MoveRule> {
                 if (!sourceSlot.EqualTo(site) && site.CanDropCard(topCard))
                 {
                     targetSlot = site;
-                    var smartPos = targetSlot.GetEmptyPosition(cardList.Count);
                     return true;
                 }
             }
@@ -192,7 +187,6 @@ public class MoveRule : Singleton<MoveRule> {
                 Debug.Log("anchor got it!");
 
                 targetSlot = anchor;
-                var smartPos = targetSlot.GetEmptyPosition(cardList.Count);
 
                 return true;
             }

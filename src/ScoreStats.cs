@@ -37,8 +37,7 @@ public class ScoreStats : Singleton<ScoreStats>
     {
         // There is no zero padding. This must stay the same format as ResetData, because dates are
         // compared as strings.
-        string today = System.DateTime.Now.ToString("yyyy-M-d");
-        return today;
+        return System.DateTime.Now.ToString("yyyy-M-d");
     }
 
     void ResetData()

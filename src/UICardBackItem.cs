@@ -32,8 +32,7 @@ public class UICardBackItem : MonoBehaviour {
 		go.transform.parent = parent;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = Vector3.one;
-		UICardBackItem uiCardBackItem = go.GetComponent<UICardBackItem>();
-		return uiCardBackItem;
+		return go.GetComponent<UICardBackItem>();
 	}
 
     public bool Locked()

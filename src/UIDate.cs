@@ -20,10 +20,7 @@ public class UIDate : MonoBehaviour {
         go.transform.parent = parent;
 		go.transform.localScale = Vector3.one;
 		go.transform.localPosition = position;
-        UIDate ret = go.GetComponent<UIDate>();
-        
-
-        return ret;
+        return go.GetComponent<UIDate>();
     }
 
     public override string ToString() {

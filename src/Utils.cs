@@ -145,8 +145,7 @@ public class Utils
 
     public string GetDataPath()
     {
-        string path = Application.persistentDataPath;
-        return path;
+        return Application.persistentDataPath;
     }
 
     public static void CreateFolder(string path)
