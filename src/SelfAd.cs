@@ -403,10 +403,10 @@ class SelfAdUnitData
         // A unit whose package is already installed never reports loaded, so it is never offered.
         packageInstalled = Utils.IsPackageInstalled(id);
 
-        foreach (string assetUrl in picList)
+        foreach (string picStr in picList)
         {
             // Each picture entry is "name[,priority]", with priority defaulting to 1.
-            string[] kv = assetUrl.Split(',');
+            string[] kv = picStr.Split(',');
             string p = kv[0];
             int pri = kv.Length > 1 ? int.Parse(kv[1]) : 1;
 

@@ -204,8 +204,8 @@ public class UIGameWin : MonoBehaviour {
 
         uiRecord.text = totalStats.bestScore.ToString();
 
-        List<ScoreData> todayData2 = Singleton<ScoreStats>.Instance.Get7DaysTopScore();
-        foreach(ScoreData data in todayData2) {
+        List<ScoreData> currentWeekData = Singleton<ScoreStats>.Instance.Get7DaysTopScore();
+        foreach(ScoreData data in currentWeekData) {
             if(data.score > 0) {
                 currentStatus ++;
             }
