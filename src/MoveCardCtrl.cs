@@ -242,7 +242,7 @@ public class MoveCardCtrl
                 CardBase card = cardList[i];
                 Vector3 cardPosition = card.GetPosition();
                 Debug.Log("OnReverseMove card = " + card.ToString() + ", cardPosition = " + cardPosition.ToString());
-                if (card.GetPosition() != pos)
+                if (cardPosition != pos)
                 {
                     isAllMoveFin = false;
                 }
